@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ButtonTest : MonoBehaviour
+{
+    public void ButtonClicked() { 
+        print("ButtonClicked!");
+    }
+}
