@@ -105,7 +105,8 @@ public static class Program
             var holding = player.GetComponent<Inventory>().itemHolding;
             lines.Add(player.name + " at " + (Vector2)player.transform.position + " holds " + (holding ? holding.name : "nothing"));
         }
-        lines.Add("items: " + string.Join(", ", scene.items.Where(item => item).Select(item => item.name + " " + (Vector2)item.transform.position)));
+        var things = scene.items.Where(item => item).Select(item => item.transform).Concat(scene.scatter.targets);
+        lines.Add("items: " + string.Join(", ", things.Select(thing => thing.name + " " + (Vector2)thing.position)));
         lines.Add(scene.animal.name + " at " + (Vector2)scene.animal.transform.position
             + " running " + scene.animal.GetComponent<Animator>().GetBool("IsRunning")
             + " flipX " + scene.animal.GetComponent<SpriteRenderer>().flipX
