@@ -80,6 +80,7 @@ public class GameScene
         scene.world = Locations("World", Location("Farm", house), Location("Forest", house), shrine.gameObject);
         scene.world.gameObject.SetActive(true);
         scene.world.prespawnedObjects.Add(Make("Meadow", 5, 5));
+        scene.world.prespawnedObjects[0].transform.parent = scene.world.transform;
         scene.world.onGenerationEnd.AddListener(one.StartGame);
         scene.world.onGenerationEnd.AddListener(two.StartGame);
         scene.world.toggle = true;

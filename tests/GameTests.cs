@@ -104,11 +104,29 @@ public class GameTests
     [Fact]
     public void WorldThatCannotPlaceALocationLogsAnErrorAndStartsAgain()
     {
-        var placed = LocationLevelGeneration.spawnedList.ToArray();
+        Play("wait 4");
+        var placed = LocationLevelGeneration.spawnedList.Concat(LevelGeneration.spawnedList).Except(scene.world.prespawnedObjects).ToArray();
         scene.world.threshold = 100;
-        Play("wait 2.2");
+        Play("toggle world", "wait 2.2");
         Assert.Contains("Error: Unable to place all of the locations", Said());
-        Assert.All(placed, location => Assert.True(location == null));
+        Assert.All(placed, item => Assert.True(item == null));
+
+        scene.world.threshold = 5;
+        Play("wait 4");
+        var said = Said();
+        Assert.Contains("Spawn Objects for Farm(Clone)", said);
+        Assert.Contains("World's locations are generated", said);
+        Assert.Equal(4, LocationLevelGeneration.spawnedList.Count(location => location.transform.parent == scene.world.transform));
+        Assert.All(LocationLevelGeneration.spawnedList.Concat(LevelGeneration.spawnedList), item => Assert.True(item));
+    }
+
+    [Fact]
+    public void ShrineThatCannotPlaceItsLocationStartsAgainWithoutTheWorldsLocations()
+    {
+        scene.world.objectsToSpawn[2].GetComponent<LocationLevelGeneration>().threshold = 100;
+        Play("wait 4");
+        Assert.Contains("Error: Unable to place all of the locations", Said());
+        Assert.Equal(4, LocationLevelGeneration.spawnedList.Count(location => location.transform.parent == scene.world.transform));
     }
 
     [Fact]
@@ -184,7 +202,8 @@ public class GameTests
         Assert.False(scene.players[0].GetComponent<Inventory>().IsHoldingSomething());
         AssertAt(2.2f, 2.5f, axe);
         Assert.Null(axe.transform.parent);
-        Assert.True(axe.GetComponent<Interactable>().active);
+        Play("interact 1");
+        Assert.Same(axe, scene.players[0].GetComponent<Inventory>().itemHolding);
     }
 
     [Fact]
@@ -207,12 +226,15 @@ public class GameTests
     }
 
     [Fact]
-    public void QuestKeeperTakesTheHandedItem()
+    public void QuestKeeperTakesTheHandedItemAndLeavesARefusedOneHeld()
     {
         Play("wait 4", "move 1 1 0 0.4", "interact 1", "move 1 0 1 1", "move 1 1 0 1.5", "interact 1");
         Assert.Equal(new[] { "Axe", null, null }, scene.quest.insertedItems);
         Assert.True(scene.items[0] == null);
         Assert.True(scene.players[0].GetComponent<Inventory>().IsEmpty());
+
+        Play("move 1 0 -1 1", "move 1 -1 0 0.5", "interact 1", "move 1 0 1 1", "move 1 1 0 0.5", "interact 1");
+        Assert.Same(scene.items[1], scene.players[0].GetComponent<Inventory>().itemHolding);
     }
 
     [Fact]

@@ -103,7 +103,7 @@ public class LocationLevelGeneration : MonoBehaviour
                     {
                         Debug.LogError("Unable to place all of the locations");
                         Reset();
-                        placed = true;
+                        yield break;
                     }
                     progress = (float) spawnIndex / (spawnObjectsCount - 1);
 
@@ -137,9 +137,12 @@ public class LocationLevelGeneration : MonoBehaviour
     {
         foreach (var item in spawnedList)
         {
+            if (item == gameObject || !item.transform.IsChildOf(transform) || prespawnedObjects.Contains(item))
+                continue;
+            LevelGeneration.spawnedList.RemoveAll(house => house.transform.IsChildOf(item.transform));
             Destroy(item);
         }
-        spawnedList.Clear();
+        spawnedList.RemoveAll(item => item != gameObject && item.transform.IsChildOf(transform));
         SpawnObjects();
     }
 

@@ -13,9 +13,11 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<GameObject> destroying = new List<GameObject>();
         private static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         // Objects built before a frame are awoken as a loaded scene's are: at the start of the next frame.
+        // Destroyed objects go at its end.
         public static void RunFrame()
         {
             foreach (var component in Live().Where(c => !c.awoken))
@@ -35,6 +37,9 @@ namespace UnityEngine
                 Send(component, "Update");
             foreach (var coroutine in coroutines.ToArray())
                 Step(coroutine);
+            foreach (var gameObject in destroying.ToArray())
+                Destroy(gameObject);
+            destroying.Clear();
         }
 
         private static List<Component> Live() =>
@@ -209,6 +214,7 @@ namespace UnityEngine
             foreach (var gameObject in objects.ToArray())
                 Remove(gameObject);
             coroutines.Clear();
+            destroying.Clear();
             touching.Clear();
         }
     }

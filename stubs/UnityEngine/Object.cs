@@ -24,7 +24,7 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             if (obj is GameObject gameObject)
-                Engine.Destroy(gameObject);
+                Engine.destroying.Add(gameObject);
         }
 
         // A destroyed object equals null, as in Unity.
@@ -116,6 +116,8 @@ namespace UnityEngine
                 position = world;
             }
         }
+
+        public bool IsChildOf(Transform parent) => this == parent || (parentTransform != null && parentTransform.IsChildOf(parent));
     }
 
     public class MonoBehaviour : Component

@@ -18,7 +18,7 @@ public class Interactor : MonoBehaviour
     {
         var interactable = collision.GetComponent<Interactable>();
 
-        if (interactable != null && interactable.active)
+        if (interactable != null)
             interactables.Add(interactable);
     }
 
@@ -35,9 +35,7 @@ public class Interactor : MonoBehaviour
         float dist = float.MaxValue;
         Interactable newClosest = null;
 
-        interactables.RemoveAll(x => !x.active);
-
-        foreach (var interactable in interactables)
+        foreach (var interactable in interactables.FindAll(x => x.active))
         {
             var newDist = Vector3.Distance(interactable.transform.position, transform.position);
 

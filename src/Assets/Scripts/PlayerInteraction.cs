@@ -22,10 +22,9 @@ public class PlayerInteraction : MonoBehaviour
                 return;
 
             // Try to insert item into our quest container
-            questContainer.TryInsertItem(otherInventory.itemHolding.name);
-
-            // Destroy item from the other player
-            otherInventory.ConsumeItem();
+            if (questContainer.TryInsertItem(otherInventory.itemHolding.name))
+                // Destroy item from the other player
+                otherInventory.ConsumeItem();
         }
     }
 }

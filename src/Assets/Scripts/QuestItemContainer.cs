@@ -21,7 +21,7 @@ public class QuestItemContainer : MonoBehaviour
     }
 
     // Hráč se pokusí vložit item
-    public void TryInsertItem(string itemName)
+    public bool TryInsertItem(string itemName)
     {
         int index = requiredItems.IndexOf(itemName);
 
@@ -29,14 +29,14 @@ public class QuestItemContainer : MonoBehaviour
         if (index == -1)
         {
             Debug.Log("Item '" + itemName + "' sem nepatří. Odmítnuto.");
-            return;
+            return false;
         }
 
         // Kontrola 2: Už je item vložen?
         if (insertedItems[index] != null)
         {
             Debug.Log("Item '" + itemName + "' už byl odevzdán.");
-            return;
+            return false;
         }
 
         // Vloží se
@@ -49,6 +49,7 @@ public class QuestItemContainer : MonoBehaviour
             Debug.Log("Všechny questové itemy byly vloženy!");
             OnAllItemsInserted?.Invoke();
         }
+        return true;
     }
 
     // Quest hotov, pokud nejsou žádné prázdné null sloty
