@@ -178,8 +178,8 @@ public class LevelGeneration : MonoBehaviour
         foreach (var item in list)
         {
             float dist = Vector3.Distance(position, item.transform.position);
-            float dist2 = Vector3.Distance(position, transform.position);
-            if (dist < thr || dist2 < centerTreshold)
+            float distFromCenter = Vector3.Distance(position, transform.position);
+            if (dist < thr || distFromCenter < centerTreshold)
             {
                 isOk = false;
             }

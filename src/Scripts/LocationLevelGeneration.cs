@@ -85,7 +85,7 @@ public class LocationLevelGeneration : MonoBehaviour
                 {
                     GameObject castle = SpawnCastle(spawnIndex, position);
 
-                    SpawnShrine(castle.gameObject); //Shrine nemusi byt vzdy
+                    SpawnShrine(castle); //Shrine nemusi byt vzdy
 
                     LevelGeneration generator = castle.GetComponent<LevelGeneration>();
                     if (generator != null) {
